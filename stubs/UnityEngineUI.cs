@@ -51,18 +51,15 @@ namespace UnityEngine.UI
             Simple,
         }
 
-        private Sprite overridden;
-
         public Sprite sprite { get; set; }
         public Type type { get; set; }
         public bool fillCenter { get; set; } = true;
         public float pixelsPerUnitMultiplier { get; set; } = 1f;
 
-        /// <summary>The sprite shown: the override where one is set, else sprite.</summary>
+        /// <summary>The sprite shown; nothing here sets an override, so it is sprite.</summary>
         public Sprite overrideSprite
         {
-            get { return overridden != null ? overridden : sprite; }
-            set { overridden = value; }
+            get { return sprite; }
         }
     }
 
