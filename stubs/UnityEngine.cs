@@ -323,7 +323,7 @@ namespace UnityEngine
             {
                 Rect outer = parentRect;
                 Vector2 anchor = anchorMin + Vector2.Scale(anchorMax - anchorMin, pivot);
-                return new Vector2(outer.xMin, outer.yMin) + Vector2.Scale(outer.size, anchor) + anchoredPosition;
+                return new Vector2(outer.x, outer.y) + Vector2.Scale(outer.size, anchor) + anchoredPosition;
             }
         }
     }
@@ -453,11 +453,6 @@ namespace UnityEngine
         public float xMax
         {
             get { return x + width; }
-        }
-
-        public float yMin
-        {
-            get { return y; }
         }
 
         public float yMax
