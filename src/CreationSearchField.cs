@@ -37,7 +37,7 @@ namespace RoguelikeCharacterSearchBar
 
             GameObject dockObject = new GameObject("RCS Search Dock (Creation)",
                 typeof(RectTransform), typeof(LayoutElement));
-            // Perigo (codigo.md MOD-1): so recebe o layout do campo quando terminar
+            // Perigo: so recebe o layout do campo quando terminar
             // de montar. Instanciar o template ja ativo o acopla ao VerticalLayoutGroup
             // antes da configuracao e a posicao fica latente ate apagar/reabrir.
             dockObject.SetActive(false);
