@@ -101,10 +101,9 @@ namespace RoguelikeCharacterSearchBar
                 return false;
             }
 
-            Transform space = row;
             // Both edges are measured in row space, with a margin on each side.
-            float leftLimit = space.InverseTransformPoint(header.TransformPoint(header.rect.xMin, 0f, 0f)).x + Margin;
-            float titleLeft = space.InverseTransformPoint(title.TransformPoint(title.rect.xMin, 0f, 0f)).x - Margin;
+            float leftLimit = row.InverseTransformPoint(header.TransformPoint(header.rect.xMin, 0f, 0f)).x + Margin;
+            float titleLeft = row.InverseTransformPoint(title.TransformPoint(title.rect.xMin, 0f, 0f)).x - Margin;
             // With leftLimit -200 and titleLeft -50, the width is min(128, 150) = 128. With only
             // 60 units free, it falls below MinWidth and the box is not moved.
             float width = Mathf.Min(MaxWidth, titleLeft - leftLimit);
